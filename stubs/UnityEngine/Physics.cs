@@ -86,6 +86,7 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public float mass = 1;
+        public float drag;
         public bool useGravity = true;
         public bool isKinematic;
         public bool detectCollisions = true;

@@ -161,18 +161,17 @@ namespace UnityEngine
                 {
                     if (rb.isKinematic) continue;
                     if (rb.useGravity) rb.velocity += Physics.gravity * dt;
+                    rb.velocity *= Math.Max(0, 1 - rb.drag * dt);
                     g.transform.position += rb.velocity * dt;
                 }
-            var all = Physics.Colliders();
+            var all = Physics.Colliders().Select(c => (c, bounds: c.bounds, body: c.attachedRigidbody)).ToList();
             var now = new HashSet<(Collider, Collider)>();
-            foreach (var a in all)
+            foreach (var (a, ba, ra) in all)
             {
-                var ra = a.attachedRigidbody;
                 if (ra == null || !ra.detectCollisions) continue;
-                Bounds ba = a.bounds;
-                foreach (var b in all)
+                foreach (var (b, bb, rb) in all)
                 {
-                    if (a == b || b.attachedRigidbody == ra || !ba.Intersects(b.bounds)) continue;
+                    if (a == b || rb == ra || !ba.Intersects(bb)) continue;
                     var key = a.GetHashCode() < b.GetHashCode() ? (a, b) : (b, a);
                     if (now.Add(key) && !touching.Contains(key)) Touch(key.Item1, key.Item2);
                 }
@@ -305,6 +304,25 @@ namespace UnityEngine
         public static void PressKey(KeyCode key) => Input.Press(key, true);
         public static void ReleaseKey(KeyCode key) => Input.Press(key, false);
         public static void MoveMouse(float x, float y) => Input.mousePosition = new Vector3(x, y, 0);
+
+        static GameObject mouseTarget;
+        /// <summary>Presses the mouse button: the object under the mouse, seen through the main camera, gets OnMouseDown.</summary>
+        public static void MouseDown()
+        {
+            Camera cam = Camera.main;
+            Vector3 near = cam.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, cam.nearClipPlane));
+            mouseTarget = Physics.Raycast(new Ray(cam.transform.position, near - cam.transform.position), out RaycastHit hit) ? hit.collider.gameObject : null;
+            mouseTarget?.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
+        }
+        /// <summary>Releases the mouse button: the object that got OnMouseDown gets OnMouseUp.</summary>
+        public static void MouseUp()
+        {
+            if (mouseTarget != null) mouseTarget.SendMessage("OnMouseUp", null, SendMessageOptions.DontRequireReceiver);
+            mouseTarget = null;
+        }
+
+        /// <summary>The object of that name in the scene, active or not.</summary>
+        public static GameObject Find(string name) => World.objects.FirstOrDefault(g => g.name == name);
         /// <summary>Keeps PlayerPrefs in the named file, reading what it holds.</summary>
         public static void SetPrefsFile(string path) => PlayerPrefs.Open(path);
         /// <summary>Every line Debug.Log has printed.</summary>
