@@ -267,6 +267,11 @@ public class HangarLevel : MonoBehaviour
         AndroidInAppPurchaseManager.Client.Connect();
     }
     
+    void OnDestroy()
+    {
+        AndroidInAppPurchaseManager.ActionProductPurchased -= OnProductPurchased;
+    }
+
     private void OnBillingConnected(BillingResult result)
     {
         AndroidInAppPurchaseManager.ActionBillingSetupFinished -= OnBillingConnected;

@@ -95,6 +95,7 @@ namespace UnityEngine
                 if (g.activeInHierarchy) Deactivate(g);
                 foreach (var o in g.Subtree(true).ToList())
                 {
+                    foreach (var b in o.components.OfType<Behaviour>().Where(b => b.awoken).ToList()) Call(b, "OnDestroy");
                     o.destroyed = true;
                     foreach (var c in o.components) c.destroyed = true;
                     objects.Remove(o);
@@ -104,6 +105,7 @@ namespace UnityEngine
             else if (obj is Component c && !(c is Transform))
             {
                 if (c is Behaviour b && b.awoken && b.enabled && c.gameObject.activeInHierarchy) Call(b, "OnDisable");
+                if (c is Behaviour d && d.awoken) Call(d, "OnDestroy");
                 c.destroyed = true;
                 c.gameObject.components.Remove(c);
             }
