@@ -110,6 +110,7 @@ public static class Scenes
         var d = With<DroneObject>(droneObj);
         d.isInHangar = inHangar;
         d.isDemo = demo;
+        d.movingReduction = 1;
         d.DroneContainer = container;
         d.DroneBody = Obj("DroneBody", droneObj);
         d.aimingTargetOnMe = Obj("AimTarget", droneObj);
