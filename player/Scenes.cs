@@ -192,7 +192,7 @@ public static class Scenes
         d.impactWater = Effect("ImpactWater", prefabs, false);
         d.impactTank = Effect("ImpactTank", prefabs, false);
         d.impactHuman = Effect("ImpactHuman", prefabs, false);
-        d.MyFracturedObject = Fractured("DroneFractured", null, false);
+        d.MyFracturedObject = Fractured("DroneFractured", prefabs);
         return d;
     }
 
@@ -371,7 +371,7 @@ public static class Scenes
         Turret(soldier, gunHit);
 
         var path = Obj("HeliPath", null, 0, 0, 0);
-        var heli = Enemy("enemy_heli", path, new Vector3(25, 15, -5), new Vector3(4, 2, 6), enemyHit);
+        var heli = Enemy("enemy_heli", path, new Vector3(20, 15, -15), new Vector3(4, 2, 6), enemyHit);
         heli.GetComponent<Rigidbody>().isKinematic = true;
         heli.isHeli = true;
         heli.willHeliLookAt = true;
