@@ -329,7 +329,7 @@ public static class Scenes
         With<MovingGround>(plate).subPlate = sub;
         Solid("Ocean", null, new Vector3(0, -0.5f, 130), new Vector3(400, 1, 140));
         With<NahodneZmizi>(Obj("Bush", null, 30, 0, -30));
-        var orbit = With<CFX_Demo_RotateCamera>(Obj("EffectsOrbit", null, 0, 20, -20));
+        var orbit = With<CFX_Demo_RotateCamera>(Obj("EffectsOrbit", null, 10, 20, -20));
         orbit.rotationCenter = Obj("EffectsCentre", null, 0, 0, -20).transform;
 
         var gunHit = Effect("GunHitEffect", prefabs, false).GetComponent<ParticleSystem>();
