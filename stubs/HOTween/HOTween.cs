@@ -19,9 +19,8 @@ namespace Holoville.HOTween
 
     public enum EaseType
     {
-        Linear, EaseInSine, EaseOutSine, EaseInOutSine, EaseInCubic, EaseOutCubic, EaseInOutCubic,
-        EaseInQuart, EaseOutQuart, EaseInOutQuart, EaseOutQuint, EaseOutCirc, EaseOutBack,
-        EaseOutBounce, EaseInOutElastic
+        Linear, EaseInSine, EaseInOutSine, EaseInOutCubic, EaseOutQuart, EaseInOutQuart, EaseOutQuint,
+        EaseOutCirc, EaseOutBack, EaseOutBounce, EaseInOutElastic
     }
 
     public class TweenParms
@@ -137,12 +136,8 @@ namespace Holoville.HOTween
             {
                 case EaseType.Linear: return t;
                 case EaseType.EaseInSine: return 1 - (float)Math.Cos(t * PI / 2);
-                case EaseType.EaseOutSine: return (float)Math.Sin(t * PI / 2);
                 case EaseType.EaseInOutSine: return -((float)Math.Cos(PI * t) - 1) / 2;
-                case EaseType.EaseInCubic: return t * t * t;
-                case EaseType.EaseOutCubic: return 1 - (float)Math.Pow(1 - t, 3);
                 case EaseType.EaseInOutCubic: return t < 0.5f ? 4 * t * t * t : 1 - (float)Math.Pow(-2 * t + 2, 3) / 2;
-                case EaseType.EaseInQuart: return t * t * t * t;
                 case EaseType.EaseOutQuart: return 1 - (float)Math.Pow(1 - t, 4);
                 case EaseType.EaseInOutQuart: return t < 0.5f ? 8 * t * t * t * t : 1 - (float)Math.Pow(-2 * t + 2, 4) / 2;
                 case EaseType.EaseOutQuint: return 1 - (float)Math.Pow(1 - t, 5);

@@ -26,7 +26,6 @@ namespace UnityEngine
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name + " (" + GetType().Name + ")";
 
-        public static Object Instantiate(Object original) => World.Copy(original, null, null);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => World.Copy(original, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)World.Copy(original, null, null);
 
@@ -39,8 +38,6 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>() where T : Object =>
             World.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
-        public static Object[] FindObjectsOfType(Type type) =>
-            World.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.Where(type.IsInstanceOfType)).ToArray();
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -49,9 +46,6 @@ namespace UnityEngine
         public Type type;
         public RequireComponent(Type type) { this.type = type; }
     }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute { }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
     public enum Space { World, Self }
@@ -133,8 +127,6 @@ namespace UnityEngine
             for (Transform t = transform; t != null; t = t.parent)
                 t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
         }
-
-        public static GameObject Find(string name) => World.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
     }
 
     public class Component : Object
@@ -191,10 +183,8 @@ namespace UnityEngine
             return StartCoroutine((IEnumerator)m.Invoke(this, value == null ? null : new[] { World.Convert(value, m.GetParameters()[0].ParameterType) }));
         }
         public void StopAllCoroutines() => coroutines.Clear();
-        public void StopCoroutine(string methodName) => coroutines.RemoveAll(c => c.routine.GetType().Name.Contains("<" + methodName + ">"));
 
         public void Invoke(string methodName, float time) => World.invokes.Add((this, methodName, Time.time + time));
-        public void CancelInvoke() => World.invokes.RemoveAll(i => i.owner == (object)this);
 
         public static void print(object message) => Debug.Log(message);
     }
@@ -225,9 +215,6 @@ namespace UnityEngine
         internal Transform() { }
 
         public Transform parent { get => parentT; set => SetParent(value); }
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
-        public Transform root => parentT == null ? this : parentT.root;
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public void SetParent(Transform newParent) => SetParent(newParent, true);
@@ -278,7 +265,6 @@ namespace UnityEngine
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
         public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
         public Vector3 InverseTransformPoint(Vector3 p) => Div(Quaternion.Inverse(rotation) * (p - position), lossyScale);
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -295,7 +281,6 @@ namespace UnityEngine
             position = point + q * (position - point);
             rotation = q * rotation;
         }
-        public void Rotate(Vector3 eulers) => localRotation = localRot * Quaternion.Euler(eulers);
         public void Translate(Vector3 translation) => Translate(translation, Space.Self);
         public void Translate(Vector3 translation, Space relativeTo) =>
             position += relativeTo == Space.Self ? rotation * translation : translation;

@@ -16,7 +16,6 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser : IUserProfile
     {
         void Authenticate(Action<bool> callback);
-        bool authenticated { get; }
     }
 
     public interface IScore
@@ -36,8 +35,7 @@ namespace UnityEngine
         {
             public string userName { get; set; }
             public string id { get; set; }
-            public bool authenticated { get; private set; }
-            public void Authenticate(Action<bool> callback) { authenticated = true; callback(true); }
+            public void Authenticate(Action<bool> callback) => callback(true);
         }
 
         class Score : IScore
