@@ -83,7 +83,7 @@ public class DroneGame : MonoBehaviour
         }
         gunSight.MyTarget = target;
 
-        if (!isGameOver && !IsDemo && enemiesToKill > 0 && Enemy.enemyiesKilled >= enemiesToKill)
+        if (!isGameOver && Enemy.enemyiesKilled >= enemiesToKill)
         {
             PlayerPrefs.SetFloat(missionPrefsPreString + currentGameLevel.ToString(), 1);
             isGameOver = true;
