@@ -42,7 +42,7 @@ namespace UnityEngine
             var p = m.GetParameters();
             object result;
             try { result = m.Invoke(c, args.Select((a, i) => Convert(a, p[i].ParameterType)).ToArray()); }
-            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+            catch (TargetInvocationException e) { LogException(e.InnerException); return true; }
             if (result is IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
             return true;
         }
@@ -111,10 +111,16 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>As Unity does, an exception in a script is logged and the frame goes on.</summary>
+        static void LogException(Exception e) => Debug.Log(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
+
         internal static void Advance(Coroutine co)
         {
             co.frame = Time.frameCount;
-            if (!co.routine.MoveNext()) { co.owner.coroutines.Remove(co); return; }
+            bool more;
+            try { more = co.routine.MoveNext(); }
+            catch (Exception e) { LogException(e); more = false; }
+            if (!more) { co.owner.coroutines.Remove(co); return; }
             co.resumeAt = co.routine.Current is WaitForSeconds w ? Time.time + w.seconds : Time.time;
         }
 
