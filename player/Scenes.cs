@@ -50,10 +50,10 @@ public static class Scenes
         return g;
     }
 
-    static Text Label(string name, GameObject parent, string text = "") { var t = With<Text>(Obj(name, parent)); t.text = text; return t; }
+    static Text Label(string name, GameObject parent) => With<Text>(Obj(name, parent));
     static AudioClip Clip(string name, float length = 1) => new AudioClip(name, length);
     static Sprite[] Sprites(string name, int count) => Enumerable.Range(0, count).Select(i => new Sprite(name + i)).ToArray();
-    static SpriteRenderer SpriteObj(string name, GameObject parent, float z = 0, bool active = true) => With<SpriteRenderer>(Obj(name, parent, 0, 0, z, active));
+    static GameObject SpriteObj(string name, GameObject parent, bool active = true) { var g = Obj(name, parent, 0, 0, 0, active); With<SpriteRenderer>(g); return g; }
 
     static ParticleSystem Particles(string name, GameObject parent, bool active = true)
     {
@@ -241,7 +241,7 @@ public static class Scenes
         With<Camera>(Obj("Main Camera", null, 0, 12, -75));
         var prefabs = Obj("Prefabs", null, 0, 0, 0, false);
         var h = Obj("HangarLevel");
-        var music = With<AudioSource>(h);
+        With<AudioSource>(h);
         var hangar = With<HangarLevel>(h);
         hangar.initSound = Clip("intro", 3);
         hangar.loopSound = Clip("loop", 10);
@@ -307,11 +307,11 @@ public static class Scenes
         var sight = Obj("GunSight", drone.DroneContainer, 0, -1.5f, 14);
         With<SpriteRenderer>(sight);
         var gunSight = With<GunSight>(sight);
-        gunSight.gunAimed = SpriteObj("GunAimed", sight, 0, false).gameObject;
-        gunSight.gunAiming = SpriteObj("GunAiming", sight).gameObject;
-        gunSight.myLifeSprite = SpriteObj("MyLife", sight).gameObject;
-        gunSight.aimingDistanceSprite = SpriteObj("AimingDistance", sight).gameObject;
-        gunSight.overheatingSprite = SpriteObj("Overheating", sight).gameObject;
+        gunSight.gunAimed = SpriteObj("GunAimed", sight, false);
+        gunSight.gunAiming = SpriteObj("GunAiming", sight);
+        gunSight.myLifeSprite = SpriteObj("MyLife", sight);
+        gunSight.aimingDistanceSprite = SpriteObj("AimingDistance", sight);
+        gunSight.overheatingSprite = SpriteObj("Overheating", sight);
         gunSight.aimingSprites = Sprites("aiming", 11);
         gunSight.myLifeSprites = Sprites("life", 101);
         gunSight.distanceAimingSprites = Sprites("distance", 51);
@@ -433,7 +433,7 @@ public static class Scenes
     {
         var g = Solid(name, parent, at, size, body ? 1000 : 0);
         g.transform.localEulerAngles = new Vector3(0, 180, 0);
-        var snd = With<AudioSource>(g);
+        With<AudioSource>(g);
         var e = With<Enemy>(g);
         e.myHitEffect = hitEffect;
         e.myHitEffectsList = new GameObject[0];
@@ -462,7 +462,7 @@ public static class Scenes
         t.gun = Obj("Gun", g, 0, 0.5f, 0);
         t.aimingTarget = Obj("AimingTarget", t.gun, 0, 0, 5);
         t.flash = Obj("Flash", t.gun, 0, 0, 2, false);
-        t.mySight = SpriteObj("Sight", g, 0, false).gameObject;
+        t.mySight = SpriteObj("Sight", g, false);
         t.myHitEffect = hitEffect;
     }
 }

@@ -127,7 +127,6 @@ public class EnemyTests
         Mission();
         Host.Run(0.5f);
         DroneObject.COINS = 100;
-        var capsule = Play.Obj("Capsule");
         Drone.Hit(400);
         Assert.Equal(50, DroneObject.MY_LIFE_PERCENTAGE);
         Assert.Equal("life50", Play.Get<SpriteRenderer>("MyLife").sprite.name);
@@ -208,7 +207,7 @@ public class EnemyTests
     {
         Mission();
         var house = Play.Get<Destrukce_domu>("House");
-        var blast = (GameObject)Object.Instantiate(Play.Obj("RocketHit"), house.transform.position + Vector3.up * 4, Quaternion.identity);
+        Object.Instantiate(Play.Obj("RocketHit"), house.transform.position + Vector3.up * 4, Quaternion.identity);
         Host.Run(0.1f);
         Assert.Equal(80, house.life);
         house.Damage(80);

@@ -68,9 +68,8 @@ namespace UnityEngine
 
         internal static void Deactivate(GameObject g)
         {
-            foreach (var o in g.Subtree(true).ToList())
+            foreach (var o in g.Subtree(true).Where(o => WasActive(o, g)).ToList())
             {
-                if (o != g && !o.activeInHierarchy && !IsUnder(o, g)) continue;
                 foreach (var c in o.components.OfType<Behaviour>().ToList())
                 {
                     if (c.awoken && c.enabled) Call(c, "OnDisable");
@@ -79,8 +78,8 @@ namespace UnityEngine
             }
         }
 
-        // whether o was active below g before g was switched off
-        static bool IsUnder(GameObject o, GameObject g)
+        // whether o, below g, was active in the hierarchy before g was switched off
+        static bool WasActive(GameObject o, GameObject g)
         {
             for (Transform t = o.transform; t != g.transform; t = t.parent)
                 if (!t.gameObject.activeSelf) return false;
