@@ -142,8 +142,8 @@ public class EffectTests
         var bush = Play.Obj("Bush");
         for (int i = 0; i < 60; i++) Object.Instantiate(bush);
         Host.Run(0.02f);
-        int hidden = Object.FindObjectsOfType<Transform>().Count(t => t.name == "Bush") ;
-        Assert.InRange(hidden, 30, 50);
+        int shown = Object.FindObjectsOfType<Transform>().Count(t => t.name == "Bush");
+        Assert.InRange(shown, 30, 50);
 
         var cam = Camera.main.transform;
         var target = Play.Obj("DroneContainer").transform;
