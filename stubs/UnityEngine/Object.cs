@@ -12,6 +12,8 @@ namespace UnityEngine
     {
         string objName = "";
         internal bool destroyed;
+        static int lastId;
+        internal readonly int id = ++lastId;
 
         public virtual string name { get => objName; set => objName = value; }
 

@@ -179,7 +179,7 @@ namespace UnityEngine
                 foreach (var (b, bb, rb) in all)
                 {
                     if (a == b || rb == ra || !ba.Intersects(bb)) continue;
-                    var key = a.GetHashCode() < b.GetHashCode() ? (a, b) : (b, a);
+                    var key = a.id < b.id ? (a, b) : (b, a);
                     if (now.Add(key) && !touching.Contains(key)) Touch(key.Item1, key.Item2);
                 }
             }
