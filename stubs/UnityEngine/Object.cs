@@ -38,8 +38,7 @@ namespace UnityEngine
         }
         public static void DestroyImmediate(Object obj) => World.DestroyNow(obj);
 
-        public static T[] FindObjectsOfType<T>() where T : Object =>
-            World.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
+        public static T[] FindObjectsOfType<T>() where T : Object => World.Active<T>().ToArray();
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

@@ -123,8 +123,10 @@ namespace UnityEngine
             co.resumeAt = co.routine.Current is WaitForSeconds w ? Time.time + w.seconds : Time.time;
         }
 
-        internal static List<T> Live<T>() where T : Behaviour =>
-            objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).Where(b => b.enabled).ToList();
+        /// <summary>The components of type T on objects active in the hierarchy.</summary>
+        internal static List<T> Active<T>() => objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToList();
+
+        internal static List<T> Live<T>() where T : Behaviour => Active<T>().Where(b => b.enabled).ToList();
 
         // Each pair of colliders that overlapped in the last physics step.
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
@@ -143,7 +145,7 @@ namespace UnityEngine
                 PhysicsStep();
             }
             foreach (var b in Live<MonoBehaviour>()) if (b.started && !b.destroyed && b.isActiveAndEnabled) Call(b, "Update");
-            foreach (var b in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
+            foreach (var b in Active<MonoBehaviour>())
                 foreach (var co in b.coroutines.ToList())
                     if (b.coroutines.Contains(co) && co.frame < Time.frameCount && Time.time >= co.resumeAt && !b.destroyed && b.gameObject.activeInHierarchy)
                         Advance(co);
