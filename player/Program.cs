@@ -43,6 +43,8 @@ public static class Player
             case "wait": Host.Run(Num(1)); break;
             case "load": Scenes.Load(w[1]); break;
             case "show": Show(Find(w[1])); break;
+            case "product": AndroidInAppPurchaseManager.Client.Inventory.Products.Add(new GoogleProductTemplate { SKU = w[1], LocalizedPrice = w[2] }); break;
+            case "score": Social.ReportScore(long.Parse(w[1], CultureInfo.InvariantCulture), "LEADERBOARD_ID", null); break;
             default: Call(Find(w[0]), w[1], w.Length > 2 ? w[2] : null); break;
         }
     }
