@@ -205,7 +205,7 @@ public static class Scenes
         return p;
     }
 
-    /// <summary>A short-lived effect: particles that stop themselves, or that delete their object.</summary>
+    /// <summary>A short-lived effect: particles that stop themselves, or that face a random way and delete their object.</summary>
     static GameObject Effect(string name, GameObject prefabs, bool autoStop)
     {
         var g = Obj(name, prefabs);
@@ -213,10 +213,13 @@ public static class Scenes
         if (autoStop)
         {
             With<CFX_AutoStopLoopedEffect>(g).effectDuration = 1;
-            With<CFX_Demo_RandomDir>(g);
             With<CFX_Demo_Translate>(g).speed = 2;
         }
-        else With<WFX_Demo_DeleteAfterDelay>(g).delay = 2;
+        else
+        {
+            With<CFX_Demo_RandomDir>(g);
+            With<WFX_Demo_DeleteAfterDelay>(g).delay = 2;
+        }
         return g;
     }
 
@@ -321,13 +324,13 @@ public static class Scenes
         game.gunSight = gunSight;
         drone.gunAim = gunSight;
 
-        Solid("Ground", null, new Vector3(0, -0.5f, -70), new Vector3(400, 1, 260));
-        var plate = Obj("MovingGround", null, 0, -0.5f, -70);
+        Solid("Ground", null, new Vector3(0, -0.5f, -100), new Vector3(400, 1, 200));
+        var plate = Obj("MovingGround", null, 0, -0.5f, -100);
         var sub = Obj("SubPlate", plate);
-        sub.transform.localScale = new Vector3(400, 1, 260);
+        sub.transform.localScale = new Vector3(400, 1, 200);
         With<MeshRenderer>(sub);
         With<MovingGround>(plate).subPlate = sub;
-        Solid("Ocean", null, new Vector3(0, -0.5f, 130), new Vector3(400, 1, 140));
+        Solid("Ocean", null, new Vector3(0, -0.5f, 100), new Vector3(400, 1, 200));
         With<NahodneZmizi>(Obj("Bush", null, 30, 0, -30));
         var orbit = With<CFX_Demo_RotateCamera>(Obj("EffectsOrbit", null, 10, 20, -20));
         orbit.rotationCenter = Obj("EffectsCentre", null, 0, 0, -20).transform;
@@ -383,7 +386,9 @@ public static class Scenes
         civilian.IAmHuman = true;
         civilian.hasGun = false;
 
-        var ship = Solid("Ship", null, new Vector3(0, 0, 75), new Vector3(6, 2, 16));
+        // The ship lies where the gun's ray through the sight meets its crew from the drone's corner
+        // (x 37, z -20); the crew stand side by side, so a dead sailor hides no other.
+        var ship = Solid("Ship", null, new Vector3(30, 0, 20), new Vector3(6, 2, 16));
         var shipBody = With<Rigidbody>(ship);
         shipBody.mass = 1000;
         With<MeshCollider>(ship);
@@ -393,7 +398,7 @@ public static class Scenes
         s.myEnemiesContainer = Obj("Crew", ship, 0, 1.5f, 0);
         for (int i = 0; i < 2; i++)
         {
-            var sailor = Enemy("enemy_sailor" + i, s.myEnemiesContainer, new Vector3(0, 0, i * 4 - 2), new Vector3(1, 1, 1), enemyHit, false);
+            var sailor = Enemy("enemy_sailor" + i, s.myEnemiesContainer, new Vector3(i * 4 - 2, 0, 0), new Vector3(1, 1, 1), enemyHit, false);
             sailor.IAmOnShip = true;
             sailor.IAmHuman = true;
         }

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// House that can be destroyed: at no life left it hides its mesh and breaks into its fractured
-/// object, once.
+/// House that can be destroyed: at no life left it hides its mesh, turns its colliders off and
+/// breaks into its fractured object, whose chunks it shows, once.
 /// </summary>
 public class Destrukce_domu : MonoBehaviour
 {
@@ -19,8 +19,11 @@ public class Destrukce_domu : MonoBehaviour
         destroyed = true;
         MeshRenderer m = GetComponent<MeshRenderer>();
         if (m != null) m.enabled = false;
+        foreach (Collider c in GetComponents<Collider>()) c.enabled = false;
         MyFracturedObject.SetActive(true);
-        MyFracturedObject.GetComponent<FracturedObject>().Explode(transform.position, explodeForce);
+        FracturedObject fo = MyFracturedObject.GetComponent<FracturedObject>();
+        fo.Explode(transform.position, explodeForce);
+        foreach (FracturedChunk chunk in fo.ListFracturedChunks) chunk.GetComponent<MeshRenderer>().enabled = true;
         DroneGame.inst.processLightExplosion(transform.position, 0.9f);
     }
 }

@@ -104,6 +104,7 @@ public class MetalCapsule : MonoBehaviour {
 		else {
 						fo.Explode(transform.position,Random.Range(100f,400f));
 				}
+		StartCoroutine(laterShowChunks());
 		//light explosion effect even when not visible
 		DroneGame.inst.processLightExplosion (gameObject.transform.position,0.9f);
 		// The capsule stays 4 s after breaking before it is removed.

@@ -121,8 +121,10 @@ public class EffectTests
         Assert.False(sand.GetComponent<ParticleSystem>().isPlaying || sand.GetComponent<CFX_Demo_Translate>().enabled);
 
         var water = Spawn("ImpactWater", Vector3.zero);
+        float yaw = water.transform.eulerAngles.y;
+        Assert.NotEqual(0, yaw);
         Host.Run(1.9f);
-        Assert.True(water != null);
+        Assert.True(water != null && water.transform.eulerAngles.y == yaw);
         Host.Run(0.2f);
         Assert.True(water == null);
 
@@ -138,7 +140,7 @@ public class EffectTests
     public void SceneHelpers()
     {
         Play.Fresh("Mission_1");
-        Assert.Contains(Host.Log, l => l.StartsWith("r.bounds: Center: (0.00, -0.50, -70.00)"));
+        Assert.Contains(Host.Log, l => l.StartsWith("r.bounds: Center: (0.00, -0.50, -100.00)"));
         var bush = Play.Obj("Bush");
         for (int i = 0; i < 60; i++) Object.Instantiate(bush);
         Host.Run(0.02f);

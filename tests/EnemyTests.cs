@@ -141,18 +141,27 @@ public class EnemyTests
         Assert.Empty(Object.FindObjectsOfType<TankTurret>());
     }
 
+    /// <summary>Flies the drone right and up to its corner nearest the ship, where the sight locks on the crew.</summary>
+    static void FlyToTheShip()
+    {
+        Drone.goRight();
+        Drone.goUp();
+        Host.Run(10);
+        Drone.stopGoing();
+        Host.Run(4);
+    }
+
     [Fact]
     public void KillingEveryEnemyCompletesTheMission()
     {
         Play.Fresh("UI-Scene");
         Play.Get<HangarLevel>("HangarLevel").PlayMission(1);
-        Host.Run(0.1f);
-        foreach (var e in Object.FindObjectsOfType<Enemy>().Where(e => !e.isCivil))
-        {
-            Assert.False(DroneGame.isGameOver);
-            e.youHitMe(1000, e.transform.position);
-            Host.Run(0.05f);
-        }
+        Host.Run(2.5f);
+        Host.PressKey(KeyCode.Space);
+        Host.Run(12);
+        Assert.False(DroneGame.isGameOver);
+        FlyToTheShip();
+        Host.Run(1);
         Assert.True(DroneGame.IsMissionCompleted(1) && Play.Obj("MissionComplete").activeSelf);
         Scenes.Load("UI-Scene");
         Play.Get<HangarLevel>("HangarLevel").PlayScene1();
@@ -181,19 +190,27 @@ public class EnemyTests
         capsule.RandomRocketHit();
         Assert.True(capsule.destroyed);
         Assert.False(capsule.GetComponent<Collider>().enabled || capsule.fireeffects[0].activeSelf);
-        Assert.All(capsule.MyFracturedObject.GetComponent<FracturedObject>().ListFracturedChunks, c => Assert.True(c.IsDetachedChunk));
-        Host.Run(4.1f);
+        var chunks = capsule.MyFracturedObject.GetComponent<FracturedObject>().ListFracturedChunks;
+        Assert.All(chunks, c => Assert.True(c.IsDetachedChunk));
+        Host.Run(0.1f);
+        Assert.All(chunks, c => Assert.True(c.GetComponent<MeshRenderer>().enabled));
+        Host.Run(4);
         Assert.True(capsule == null);
     }
 
     [Fact]
     public void ShipSinksOnceItsCrewIsOut()
     {
-        Mission();
+        Play.Fresh("UI-Scene");
+        DroneObject.SelectedWeaponD = 0;
+        Scenes.Load("Mission_1");
         var ship = Play.Obj("Ship");
         Host.Run(5);
         Assert.InRange(ship.transform.position.y, -0.3f, 0.3f);
-        foreach (var sailor in ship.GetComponentsInChildren<Enemy>()) sailor.youHitMe(100, sailor.transform.position);
+        foreach (var e in Object.FindObjectsOfType<Enemy>().Where(e => !e.IAmOnShip)) e.gameObject.SetActive(false);
+        FlyToTheShip();
+        Host.PressKey(KeyCode.Keypad1);
+        Host.Run(2);
         Assert.True(ship.GetComponent<Buoyancy2>().inactive && Play.Obj("ShipSmoke").activeSelf);
         Assert.False(ship.GetComponent<BoxCollider>().enabled);
         Assert.True(ship.GetComponent<MeshCollider>().enabled);
@@ -213,7 +230,9 @@ public class EnemyTests
         house.Damage(80);
         Assert.False(house.GetComponent<MeshRenderer>().enabled);
         Assert.True(house.MyFracturedObject.activeSelf);
-        Assert.All(house.MyFracturedObject.GetComponent<FracturedObject>().ListFracturedChunks, c => Assert.True(c.IsDetachedChunk));
+        Assert.All(house.MyFracturedObject.GetComponent<FracturedObject>().ListFracturedChunks, c => Assert.True(c.IsDetachedChunk && c.GetComponent<MeshRenderer>().enabled));
+        Assert.True(Physics.Raycast(new Ray(house.transform.position + new Vector3(3, 10, 0), Vector3.down), out RaycastHit hit));
+        Assert.Equal("Ground", hit.collider.name);
         house.MyFracturedObject.SetActive(false);
         house.Damage(80);
         Assert.False(house.MyFracturedObject.activeSelf);
