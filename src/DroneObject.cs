@@ -364,7 +364,7 @@ public class DroneObject : MonoBehaviour
 		parms.Ease(EaseType.EaseInSine);
 		parms.Delay(0.5f);
 		
-		TW_move = HOTween.To(DroneContainer.transform, 3, parms);
+		HOTween.To(DroneContainer.transform, 3, parms);
 		
 		
 		TweenParms parms2 = new TweenParms();
@@ -498,8 +498,11 @@ public class DroneObject : MonoBehaviour
 	}
 	
 	public void resetLife(){
+		destroyingme = false;
+		isCollided = false;
 		setupDroneLife();
 		gameObject.SetActive(true);
+		inst = this;
 	}
 	
 	void OnDisable(){
@@ -1153,25 +1156,28 @@ public class DroneObject : MonoBehaviour
             return; // ukonci se update drona, pokud je game over
         }
 
-        if (Input.GetKeyDown(KeyCode.Space))
+        if (!isInHangar) // the hangar has no sight or laser line to fire with
         {
-            rfire1();// riffle
-        }
-        else if (Input.GetKeyUp(KeyCode.Space))
-        {
-            stopRiffles();
-        }
-        if (Input.GetKeyDown(KeyCode.Keypad0))
-        {
-            rfire2();// gattling flash
-        }
-        else if (Input.GetKeyUp(KeyCode.Keypad0))
-        {
-            stopRiffles();
-        }
-        if (Input.GetKeyDown(KeyCode.Keypad1))
-        {
-            launchRocket();// store
+            if (Input.GetKeyDown(KeyCode.Space))
+            {
+                rfire1();// riffle
+            }
+            else if (Input.GetKeyUp(KeyCode.Space))
+            {
+                stopRiffles();
+            }
+            if (Input.GetKeyDown(KeyCode.Keypad0))
+            {
+                rfire2();// gattling flash
+            }
+            else if (Input.GetKeyUp(KeyCode.Keypad0))
+            {
+                stopRiffles();
+            }
+            if (Input.GetKeyDown(KeyCode.Keypad1))
+            {
+                launchRocket();// store
+            }
         }
 
 
@@ -1811,7 +1817,7 @@ public class DroneObject : MonoBehaviour
 								DroneGame.inst.playWaterImpactSound();
 							}else{
 								if(Random.Range(0,2)==0){
-									impactClone = Instantiate(impactSand[Random.Range(0,impactSand.Length-1)], hit.point, Quaternion.identity) as GameObject;
+									impactClone = Instantiate(impactSand[Random.Range(0,impactSand.Length)], hit.point, Quaternion.identity) as GameObject;
 								}
 								DroneGame.inst.playSandImpactSound();
 							}
@@ -1861,6 +1867,10 @@ public class DroneObject : MonoBehaviour
                     DroneGame.inst.rocketLauncherButton.SetActive(false);
                 }
             }
+            else
+            {
+                Destroy(rok.gameObject);
+            }
             DroneGame.inst.updateRocketsCounters();
         }
     }
@@ -1893,6 +1903,10 @@ public class DroneObject : MonoBehaviour
 				if(rocketsBnum==0){
 					DroneGame.inst.FrontBottomRocketLauncherButton.SetActive(false);
 				}
+			}
+			else
+			{
+				Destroy(rok.gameObject);
 			}
 			DroneGame.inst.updateRocketsCounters ();
 		}

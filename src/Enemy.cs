@@ -53,6 +53,7 @@ public class Enemy : MonoBehaviour
     private Collider myCollider;
     public bool IAmOnShip = false;
     private bool restartCourutne = false;
+    private float myStartLife;
     /* END HERE INTERNAL VARIABLES */
     
     
@@ -104,6 +105,10 @@ public class Enemy : MonoBehaviour
       {
      
       }
+    void Awake()
+    {
+        myStartLife = myLife;
+    }
     public void resetEnemyState()
     {
         setupInitValues();
@@ -112,15 +117,15 @@ public class Enemy : MonoBehaviour
             fireeffect.SetActive(false);
         }
         isDestroyed = false;
+        myLife = myStartLife;
         // The counter is static, so resetting any one enemy clears the count for all of them.
-        // myLife is not restored here.
         enemyiesKilled = 0;
      }
 
     public void Damage(float killValue)
     {
         if (!vypnuto) return;
-        youHitMe(killValue, this.gameObject.transform.localPosition);
+        youHitMe(killValue, this.gameObject.transform.position);
     }
     
 	public void zapnout(){
@@ -718,7 +723,11 @@ public class Enemy : MonoBehaviour
 
         if (CanMove)
         {
-            StartCoroutine("laterMove", Random.Range(1f, 2f));
+            // A unit re-enabled alive gets its move back from FixedUpdate.
+            if (!restartCourutne)
+            {
+                StartCoroutine("laterMove", Random.Range(1f, 2f));
+            }
         }
         else if(IAmHuman)
         {

@@ -46,6 +46,7 @@ public class GunSight : MonoBehaviour
 	private Vector3 droneFrontSightPosition = new Vector3(0,-1.5f,14);
 
 	private Tweener TW_move;
+	private Tweener TW_rotate;
 	public GameObject myDroneContainer;
 	private bool isRotatiing;
 	public Vector3 runningTweenRotationVector;
@@ -180,7 +181,7 @@ public class GunSight : MonoBehaviour
 				 if(isRotatiing == false){
 		                isRotatiing = true;
 		                if (TW_move != null) TW_move.Kill();
-		                
+		                if (TW_rotate != null) TW_rotate.Kill();
 	                	// HOTween animates this public field by name, so renaming it breaks the
 	                	// turn. OnUpdate copies it onto the drone.
 	                	parms.Prop ("runningTweenRotationVector", newRot);
@@ -290,8 +291,8 @@ public class GunSight : MonoBehaviour
 		
 		parmsWWW.Prop ("runningTweenRotationVector", newRotation);
         parmsWWW.OnUpdate (tweenEnginesUpdate);
-        // This tween is not stored in TW_move, so Kill calls elsewhere do not stop it.
-        HOTween.To (this ,0.5f,  parmsWWW);
+        // Kept apart from TW_move, so a new turn stops it.
+        TW_rotate = HOTween.To (this ,0.5f,  parmsWWW);
 	}
 	
 	#endregion

@@ -125,9 +125,10 @@ public class HangarLevel : MonoBehaviour
             });
         }
         else
+        {
             Debug.Log("Failed to authenticate");
-
-        DroneObject.gamecenterReady = false;
+            DroneObject.gamecenterReady = false;
+        }
     }
     IScore[] allscores;
     void userscallback(IUserProfile[] usr)

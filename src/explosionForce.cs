@@ -41,7 +41,8 @@ public class explosionForce : MonoBehaviour
 		Vector3 explosionPos = transform.position;
 		Collider[] colliders = Physics.OverlapSphere (explosionPos, radius);
 		foreach (Collider hit in colliders) {
-			
+			// A collider destroyed during an earlier wait is skipped.
+			if (hit == null) continue;
 			// Objects with Destrukce_domu are enabled and damaged directly, with damage truncated
 			// to int. All others get Damage sent up their parent chain, and a receiver there is
 			// optional.
@@ -63,7 +64,7 @@ public class explosionForce : MonoBehaviour
 			
 			
 			
-			if (hit.GetComponent<Rigidbody> () != null) {
+			if (hit != null && hit.GetComponent<Rigidbody> () != null) {
 				Rigidbody rb = hit.GetComponent<Rigidbody> ();
 				rb.AddExplosionForce (power, explosionPos, radius, 3.0F);
 			}

@@ -31,6 +31,13 @@ public class EffectTests
         Assert.True(tank.objectsToAddForceAfterCollision[0].GetComponent<Rigidbody>().velocity.y > 0);
         Host.Run(3);
         Assert.True(blast == null);
+
+        var thrower = Play.Get<Enemy>("enemy_rocketThrower");
+        Spawn("RocketHit", thrower.transform.position + Vector3.up * 2);
+        Host.Run(0.02f);
+        Object.Destroy(Play.Obj("Ground"));
+        Host.Run(0.5f);
+        Assert.True(thrower.isDestroyed);
     }
 
     [Fact]

@@ -42,6 +42,14 @@ public class EnemyTests
         var civilian = Play.Get<Enemy>("civilian");
         civilian.youHitMe(100, civilian.transform.position);
         Assert.Equal((14f, 1), (DroneObject.COINS, Enemy.enemyiesKilled));
+
+        var sailor = Play.Get<Enemy>("enemy_sailor0");
+        sailor.Damage(100);
+        Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name == "EnemyHit" && t.parent == null && t.position == sailor.transform.position);
+
+        tank.resetEnemyState();
+        tank.youHitMe(4, tank.transform.position);
+        Assert.Equal((6f, false, 15f), (tank.myLife, tank.isDestroyed, DroneObject.COINS));
     }
 
     [Fact]
@@ -71,6 +79,12 @@ public class EnemyTests
         Host.Run(8);
         Assert.NotEqual(heli.finalHeliPosition.x, heli.transform.position.x);
         Assert.Equal(heli.myInitPosition.z, heli.transform.position.z, 2);
+
+        tank.gameObject.SetActive(false);
+        tank.gameObject.SetActive(true);
+        bool fwd = tank.fwd;
+        Host.Run(2.1f);
+        Assert.NotEqual(fwd, tank.fwd);
     }
 
     [Fact]
@@ -133,12 +147,17 @@ public class EnemyTests
         Drone.Hit(400);
         Assert.Equal((90f, "90"), (DroneObject.COINS, Play.Text("Coins")));
         Assert.True(Play.Obj("DroneSmoke").activeSelf);
-        Host.Run(4);
+        Host.Run(1);
+        Drone.stopGoing();
+        Host.Run(3);
         Assert.True(DroneGame.isGameOver && Play.Obj("GameOver").activeSelf);
         Assert.False(Drone.gameObject.activeSelf);
         var burst = Object.FindObjectsOfType<FracturedObject>().Single(f => f.name == "DroneFractured" && f.transform.parent == null);
         Assert.All(burst.ListFracturedChunks, c => Assert.True(c.IsDetachedChunk));
         Assert.Empty(Object.FindObjectsOfType<TankTurret>());
+
+        Drone.resetLife();
+        Assert.True(Drone.gameObject.activeSelf && DroneObject.inst == Drone && !Drone.destroyingme);
     }
 
     /// <summary>Flies the drone right and up to its corner nearest the ship, where the sight locks on the crew.</summary>

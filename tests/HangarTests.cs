@@ -28,6 +28,7 @@ public class HangarTests
         Assert.Equal("1,99 €", Play.Text("Price600"));
         Assert.Contains("1. Player", Play.Text("Board"));
         Assert.Contains("4200", Play.Text("Board"));
+        Assert.True(DroneObject.gamecenterReady);
         Assert.Equal("12", Play.Text("Coins"));
         var music = Play.Get<AudioSource>("HangarLevel");
         Assert.Equal(("intro", 0.8f), (music.clip.name, music.volume));

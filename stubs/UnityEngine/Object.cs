@@ -137,8 +137,8 @@ namespace UnityEngine
         public Transform transform => go.transform;
         public override string name { get => go.name; set => go.name = value; }
         public string tag => go.tag;
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T GetComponent<T>() => go.GetComponent<T>();
+        public Component GetComponent(Type type) => Alive().GetComponent(type);
+        public T GetComponent<T>() => Alive().GetComponent<T>();
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
@@ -146,6 +146,13 @@ namespace UnityEngine
             go.SendMessage(methodName, value, options);
         public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
             go.SendMessageUpwards(methodName, value, options);
+        // Like the engine, a destroyed component refuses look-ups.
+        GameObject Alive() => destroyed ? throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.") : go;
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     public class Behaviour : Component
