@@ -427,7 +427,7 @@ public class DroneObject : MonoBehaviour
             Collider[] cols = Physics.OverlapSphere(collisionGameObject.gameObject.transform.position, 20);
             foreach (Collider newcol in cols)
             {
-                Rigidbody rb = (Rigidbody)newcol.GetComponent<Rigidbody>();
+                Rigidbody rb = newcol.GetComponent<Rigidbody>();
                 if (rb != null)
                 {
                     rb.AddExplosionForce(500, collisionGameObject.gameObject.transform.position, 50, 2);
@@ -470,7 +470,6 @@ public class DroneObject : MonoBehaviour
 		if (bigNuke != null) bigNuke.SetActive (true);
 
         GameObject chunk = Instantiate(MyFracturedObject, base.transform.position, Quaternion.identity) as GameObject;
-        FracturedObject frac = MyFracturedObject.gameObject.GetComponent<FracturedObject>();
         DroneGame.inst.shakeMyCam(5);
         playHitSound();
         StartCoroutine(laterShowChunks(chunk));
@@ -657,7 +656,7 @@ public class DroneObject : MonoBehaviour
 	
 	private void hideThisWeaponGroup(int[] array){
 		for (int i=0; i < array.Length; i++) {
-			GameObject cont = WeaponsIDsList [(int)array[i]];
+			GameObject cont = WeaponsIDsList [array[i]];
 			if (cont != null) 
 				cont.SetActive(false);
 		}
@@ -1768,7 +1767,6 @@ public class DroneObject : MonoBehaviour
                     }
 						Vector3 hitPoint = Vector3.Lerp(riffleAim.transform.position, hit.point, 0.9f);
 						Enemy em = (Enemy)hit.collider.gameObject.GetComponent(typeof(Enemy));
-                    GameObject impactClone;
 						
 						
 						if (hit.collider.name.IndexOf("Capsule")!=-1) {
@@ -1787,10 +1785,10 @@ public class DroneObject : MonoBehaviour
 
 								if(em.IAmHuman){
 									if(impactHuman){
-										impactClone = Instantiate(impactHuman, hitPoint, Quaternion.identity) as GameObject;
+										Instantiate(impactHuman, hitPoint, Quaternion.identity);
 									}
 								}else{
-									impactClone = Instantiate(impactTank, hitPoint, Quaternion.identity) as GameObject;
+									Instantiate(impactTank, hitPoint, Quaternion.identity);
 								}
 								
 								DroneGame.inst.processLightImpact (hitPoint,0.3f);
@@ -1812,12 +1810,12 @@ public class DroneObject : MonoBehaviour
 
 							if(hit.collider.gameObject.name.IndexOf("Ocean")!=-1){
 								if(Random.Range(0,2)==0){
-									impactClone = Instantiate(impactWater, hit.point, Quaternion.identity) as GameObject;
+									Instantiate(impactWater, hit.point, Quaternion.identity);
 								}
 								DroneGame.inst.playWaterImpactSound();
 							}else{
 								if(Random.Range(0,2)==0){
-									impactClone = Instantiate(impactSand[Random.Range(0,impactSand.Length)], hit.point, Quaternion.identity) as GameObject;
+									Instantiate(impactSand[Random.Range(0,impactSand.Length)], hit.point, Quaternion.identity);
 								}
 								DroneGame.inst.playSandImpactSound();
 							}

@@ -168,12 +168,12 @@ public class Enemy : MonoBehaviour
             {
                 // The integer Random.Range excludes its upper bound, so the index is 0..Length-1.
                 int hits = Random.Range(0, myHitEffectsList.Length);
-                GameObject hiteObj = Instantiate(myHitEffectsList[hits], impactPosition, Quaternion.identity) as GameObject;
+                Instantiate(myHitEffectsList[hits], impactPosition, Quaternion.identity);
 
             }
             else if (myHitEffect != null)
             {
-                GameObject hiteObj = Instantiate(myHitEffect, impactPosition, Quaternion.identity) as GameObject;
+                Instantiate(myHitEffect, impactPosition, Quaternion.identity);
             }
 
             if (fireeffect != null)
@@ -425,11 +425,11 @@ public class Enemy : MonoBehaviour
     IEnumerator laterShowChunks()
     {
         yield return new WaitForSeconds(0.05f);
-        FracturedObject temp = MyFracturedObject.gameObject.GetComponent<FracturedObject>() as FracturedObject;
+        FracturedObject temp = MyFracturedObject.gameObject.GetComponent<FracturedObject>();
         List<FracturedChunk> flist = temp.ListFracturedChunks;
         for (int i = 0; i < flist.Count; i++)
         {
-            FracturedChunk fc = flist[i] as FracturedChunk;
+            FracturedChunk fc = flist[i];
             MeshRenderer fMesh = fc.gameObject.GetComponent<MeshRenderer>();
             fMesh.enabled = true;
         }
@@ -761,7 +761,6 @@ public class Enemy : MonoBehaviour
             Vector3 myLocalPos = DroneGame.inst.Drone.gameObject.transform.position;
             myLocalPos.y += 3;
             myLocalPos.z -= 2;
-            Vector3 rocketlocalPos = Rockets[nextLaunchRocket()].gameObject.transform.position;
             ProjectileEnemy pe = Rockets[nextLaunchRocket()];
             pe.destructionForce = myRocketPower;
             pe.launched = true;

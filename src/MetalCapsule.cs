@@ -62,7 +62,7 @@ public class MetalCapsule : MonoBehaviour {
 
 		//impactPosition making impact effect
 		int r = Random.Range (0, myHitEffects.Length);
-		GameObject impactobj = Instantiate (myHitEffects [r], impactPosition, Quaternion.identity) as GameObject;
+		Instantiate (myHitEffects [r], impactPosition, Quaternion.identity);
 		//play sound
 		int s = Random.Range (0, hitSounds.Length);
 		AudioSource.PlayClipAtPoint (hitSounds [s], impactPosition);

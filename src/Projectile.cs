@@ -72,8 +72,7 @@ public class Projectile : MonoBehaviour {
 		Enemy myEnemy=(Enemy)(collision.collider.gameObject.GetComponent(typeof(Enemy)));
 		if(myEnemy!=null){
 			//if the main object is an enemy - the rocket explodes on contact
-			GameObject newHitObject;
-			newHitObject=(GameObject)GameObject.Instantiate(myHitEffect,transform.position,Quaternion.identity);
+			GameObject.Instantiate(myHitEffect,transform.position,Quaternion.identity);
 			// A direct hit gives the enemy the full destructionForce at the contact point.
 			myEnemy.youHitMe(destructionForce,collision.contacts[0].point);
 			DroneGame.inst.processLightExplosion(collision.contacts[0].point,.8f);
@@ -93,8 +92,7 @@ public class Projectile : MonoBehaviour {
 				}
 			}		
 			
-			GameObject newHitObject;
-			newHitObject=(GameObject)GameObject.Instantiate(myHitEffect,transform.position,Quaternion.identity);
+			GameObject.Instantiate(myHitEffect,transform.position,Quaternion.identity);
 			DroneGame.inst.processLightExplosion(collision.contacts[0].point,.8f);
 		}
 		//try to find every dinamic object into some distance- apply forces
@@ -158,9 +156,6 @@ public class Projectile : MonoBehaviour {
 			// Unparented so the launcher's movement no longer carries the missile while the tween
 			// drives its world position.
 			transform.SetParent(null);
-			
-			Vector3 interpl=transform.position;
-			interpl.z+=(aimingTo.z-transform.position.z)/5;
 			
 			TweenParms missileTweenParms=new TweenParms();
 			missileTweenParms.Prop("position",aimingTo);

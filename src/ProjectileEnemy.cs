@@ -63,13 +63,10 @@ public class ProjectileEnemy : MonoBehaviour {
 		if(splashed)return;
 		splashed=true;
 		Debug.Log("OnCollisionEnter: "+gameObject.name);
-		foreach (ContactPoint contact in collision.contacts) {
-		}
 		Debug.Log("collision.collider.gameObject: "+collision.collider.gameObject.name);
 		DroneObject myDrone=(DroneObject)(collision.collider.gameObject.GetComponent(typeof(DroneObject)));
-		GameObject newHitObject;
 		// The hit effect appears on any contact, drone or not.
-		newHitObject=(GameObject)GameObject.Instantiate(myHitEffect,transform.position,Quaternion.identity);
+		GameObject.Instantiate(myHitEffect,transform.position,Quaternion.identity);
 		if(myDrone!=null){
 			DroneGame.inst.Drone.playHitSound();
 			DroneGame.inst.shakeMyCam(.5f);
@@ -101,8 +98,6 @@ public class ProjectileEnemy : MonoBehaviour {
 			StartCoroutine(laterActivateColliders());
 			transform.SetParent(null);
 			
-			Vector3 interpl=transform.position;
-			interpl.z+=(aimingTo.z-transform.position.z)/5;
 			TweenParms newTweenParms=new TweenParms();
 			newTweenParms.Prop("position",aimingTo);
 			newTweenParms.Ease(EaseType.EaseInSine);

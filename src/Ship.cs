@@ -20,7 +20,6 @@ public class Ship : MonoBehaviour {
 		}
 		// Counts direct children only, whether or not they carry an Enemy.
 		foreach (Transform v in myEnemiesContainer.transform) {
-			Enemy myEnemy=(Enemy)v.gameObject.GetComponent(typeof(Enemy));
 			myEnemies++;
 		}
 	}

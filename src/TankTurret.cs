@@ -56,7 +56,6 @@ public class TankTurret : MonoBehaviour {
 	/// Lets the turret drop loose as a physics body under gravity.
 	/// </summary>
 	public void deactivateMe(){
-		Quaternion turretRotation=transform.rotation;
 		Rigidbody myrb=gameObject.GetComponent<Rigidbody>();
 		if(myrb){
 				myrb.detectCollisions=true;
