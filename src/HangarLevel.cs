@@ -198,7 +198,7 @@ public class HangarLevel : MonoBehaviour
         DroneObject.SelectedMotor = 0;
         DroneObject.SelectedCooling = -1;
 
-        for (int i = 0; i < 13; i++)
+        for (int i = 0; i < DroneGame.maxGameLevel; i++)
         {
             PlayerPrefs.SetFloat(DroneGame.missionPrefsPreString + (i + 1).ToString(), 0);
         }
