@@ -5,7 +5,7 @@ using Holoville.HOTween;
 
 public class DroneObject : MonoBehaviour
 {
-    bool vypnuto=false;
+    bool zapnuto=false;
     public static DroneObject inst;
     static public bool gamecenterReady = false;
     static public float CREDITS
@@ -1715,7 +1715,7 @@ public class DroneObject : MonoBehaviour
 
     void zapnout()
     {
-        vypnuto = true;
+        zapnuto = true;
     }
 	void riffle1Fire(){ // amunice 
         if (destroyingme)
@@ -1739,7 +1739,7 @@ public class DroneObject : MonoBehaviour
                   
                     
                     
-                    if (vypnuto == false){
+                    if (zapnuto == false){
                         return;
                     }
 

@@ -44,7 +44,7 @@ public class Enemy : MonoBehaviour
     
     /* START HERE INTERNAL VARIABLES */
     public static int enemyiesKilled  = 0;
-    private bool vypnuto = true;
+    private bool zapnuto = true;
     private AudioSource soundPlayer;
     private List<ProjectileEnemy> Rockets = new List<ProjectileEnemy>();
     public bool isDestroyed;
@@ -124,12 +124,12 @@ public class Enemy : MonoBehaviour
 
     public void Damage(float killValue)
     {
-        if (!vypnuto) return;
+        if (!zapnuto) return;
         youHitMe(killValue, this.gameObject.transform.position);
     }
     
 	public void zapnout(){
-		vypnuto = true;
+		zapnuto = true;
 	}
 	
     /// <summary>
@@ -138,7 +138,7 @@ public class Enemy : MonoBehaviour
     /// </summary>
     public void youHitMe(float killValue, Vector3 impactPosition)
     {
-        vypnuto = false;
+        zapnuto = false;
         Invoke("zapnout",0.5f);
         
         // Once destroyed, later hits still reset the gate but never lower life or pay out again.

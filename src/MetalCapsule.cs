@@ -13,7 +13,7 @@ public class MetalCapsule : MonoBehaviour {
 	public AudioClip[] hitSounds;
 	public GameObject MyFracturedObject;
 
-	private bool vypnuto;
+	private bool zapnuto;
 	public bool destroyed;
 
 	private float MyMaxLife=10;
@@ -25,7 +25,7 @@ public class MetalCapsule : MonoBehaviour {
 	private bool isRockethit;
 
 	void Awake(){
-		// vypnuto starts false, so Damage is ignored until this runs 2 s in; youHitMe does not
+		// zapnuto starts false, so Damage is ignored until this runs 2 s in; youHitMe does not
 		// check it.
 		Invoke ("zapnout",2f);
 	}
@@ -41,18 +41,18 @@ public class MetalCapsule : MonoBehaviour {
 				}
 	}
 	public void Damage(float killValue){
-		if (!vypnuto)return;
+		if (!zapnuto)return;
 		if (destroyed)return;		//do not destroy again
 		myLife -= killValue;
 		// Life must go below zero, so exactly zero keeps the capsule alive.
 		if (myLife < 0)destroyme ();
 	}
 	public void zapnout(){
-		vypnuto = true;
+		zapnuto = true;
 	}
 	public void youHitMe(Vector3 impactPosition){
 		//be sure to switch off capsule for a while
-		vypnuto = false;
+		zapnuto = false;
 		// Each hit blocks Damage for 0.5 s.
 		Invoke ("zapnout",0.5f);
 
