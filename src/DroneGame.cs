@@ -83,7 +83,7 @@ public class DroneGame : MonoBehaviour
         }
         gunSight.MyTarget = target;
 
-        if (!isGameOver && Enemy.enemyiesKilled >= enemiesToKill)
+        if (!isGameOver && Enemy.enemiesKilled >= enemiesToKill)
         {
             PlayerPrefs.SetFloat(missionPrefsPreString + currentGameLevel.ToString(), 1);
             isGameOver = true;

@@ -204,11 +204,11 @@ public class DroneObject : MonoBehaviour
             if (WeaponsIDsList[i] != null)
             {
                 Vector3 pos = WeaponsIDsList[i].transform.localPosition;
-                initPosss.Add(pos);
+                initPositions.Add(pos);
             } else
             {
                 Vector3 pos = new Vector3(0,0,0);
-                initPosss.Add(pos);
+                initPositions.Add(pos);
             }
         }
         inst = this;
@@ -608,7 +608,7 @@ public class DroneObject : MonoBehaviour
 				TweenParms p1 = new TweenParms();
 				
 				cont.transform.localScale=new Vector3(1,1,1);
-				cont.transform.localPosition=initPosss[weaponID];
+				cont.transform.localPosition=initPositions[weaponID];
 				
 				Vector3 scl1 = cont.transform.localScale;
 				Vector3 pos1 = cont.transform.localPosition;
@@ -861,7 +861,7 @@ public class DroneObject : MonoBehaviour
 	private List<Quaternion> LeftBrakes3 = new List<Quaternion>();
 	private List<Quaternion> RightBrakes3 = new List<Quaternion>();
 	
-    private List<Vector3> initPosss=new List<Vector3>();
+    private List<Vector3> initPositions=new List<Vector3>();
 	// end setup	
 	
 	
@@ -1494,11 +1494,11 @@ public class DroneObject : MonoBehaviour
 	}
 	
 	void animateMeUpDown(float level){
-		Vector3 posss = DroneBody.transform.localPosition;
-		posss.y = level;
+		Vector3 bodyPosition = DroneBody.transform.localPosition;
+		bodyPosition.y = level;
 		
 		TweenParms parms2 = new TweenParms();
-		parms2.Prop("localPosition", posss);
+		parms2.Prop("localPosition", bodyPosition);
 		parms2.Ease(EaseType.EaseInOutCubic);
 		parms2.Delay(0.2f);
 		HOTween.To(DroneBody.transform, moveTime, parms2);

@@ -43,7 +43,7 @@ public class Enemy : MonoBehaviour
    
     
     /* START HERE INTERNAL VARIABLES */
-    public static int enemyiesKilled  = 0;
+    public static int enemiesKilled  = 0;
     private bool zapnuto = true;
     private AudioSource soundPlayer;
     private List<ProjectileEnemy> Rockets = new List<ProjectileEnemy>();
@@ -52,7 +52,7 @@ public class Enemy : MonoBehaviour
     public bool IAmReady = false;
     private Collider myCollider;
     public bool IAmOnShip = false;
-    private bool restartCourutne = false;
+    private bool restartCoroutine = false;
     private float myStartLife;
     /* END HERE INTERNAL VARIABLES */
     
@@ -88,7 +88,7 @@ public class Enemy : MonoBehaviour
     /* START HERE ANIMATION VARIABLES */
     private bool coroutineStarted = false;
     private bool floatup = true;
-    private bool finishedWalkingdealyed = false;
+    private bool finishedWalkingDelayed = false;
     private bool isWalking = false;
     private Animator myAnimator;
     public GameObject animatedObject;
@@ -119,7 +119,7 @@ public class Enemy : MonoBehaviour
         isDestroyed = false;
         myLife = myStartLife;
         // The counter is static, so resetting any one enemy clears the count for all of them.
-        enemyiesKilled = 0;
+        enemiesKilled = 0;
      }
 
     public void Damage(float killValue)
@@ -152,7 +152,7 @@ public class Enemy : MonoBehaviour
             // paid.
             if (!isDestroyed && !isCivil)
             {
-                enemyiesKilled++;
+                enemiesKilled++;
             }
             isDestroyed = true;
             if (!IAmHuman)
@@ -286,7 +286,7 @@ public class Enemy : MonoBehaviour
     {
         if (!isDestroyed)
         {
-            restartCourutne = true;
+            restartCoroutine = true;
         }
         StopAllCoroutines();
     }
@@ -436,13 +436,13 @@ public class Enemy : MonoBehaviour
     }
     void FixedUpdate()
     {
-        if (restartCourutne)
+        if (restartCoroutine)
         {
             if (CanMove)
             {
                 StartCoroutine("laterMove", Random.Range(1f, 2f));
             }
-            restartCourutne = false;
+            restartCoroutine = false;
         }
         // The heli faces the drone on every physics step while it is alive and the game is
         // running.
@@ -561,7 +561,7 @@ public class Enemy : MonoBehaviour
     }
 
     /// <summary>
-    /// Freezes physics and requests idle. AnimIddleStarted acts only after finishedWalkingdealyed
+    /// Freezes physics and requests idle. AnimIddleStarted acts only after finishedWalkingDelayed
     /// is set here.
     /// </summary>
     IEnumerator walkFinished(float finishtime)
@@ -569,7 +569,7 @@ public class Enemy : MonoBehaviour
         yield return new WaitForSeconds(finishtime);
         GetComponent<Rigidbody>().isKinematic = true;
         myAnimator.SetTrigger("GoIddle");
-        finishedWalkingdealyed = true;
+        finishedWalkingDelayed = true;
     }
 
     public void AnimWalkingStarted()
@@ -617,7 +617,7 @@ public class Enemy : MonoBehaviour
     /// </summary>
     public void AnimIddleStarted()
     {
-        if (isWalking && finishedWalkingdealyed)
+        if (isWalking && finishedWalkingDelayed)
         {
             mySpeed = 0;
             myCollider.attachedRigidbody.velocity = Vector3.zero;
@@ -724,7 +724,7 @@ public class Enemy : MonoBehaviour
         if (CanMove)
         {
             // A unit re-enabled alive gets its move back from FixedUpdate.
-            if (!restartCourutne)
+            if (!restartCoroutine)
             {
                 StartCoroutine("laterMove", Random.Range(1f, 2f));
             }

@@ -48,7 +48,7 @@ public class GunSight : MonoBehaviour
 	private Tweener TW_move;
 	private Tweener TW_rotate;
 	public GameObject myDroneContainer;
-	private bool isRotatiing;
+	private bool isRotating;
 	public Vector3 runningTweenRotationVector;
 
 	public AudioClip EngineSounds;
@@ -77,15 +77,15 @@ public class GunSight : MonoBehaviour
 		
 		if (DroneGame.inst.IsDemo) return;
 		
-		int  numOfSprires 		= myLifeSprites.Length;
+		int  numOfSprites 		= myLifeSprites.Length;
 		// The rounded percentage is used directly as an index, clamped to 0..Length-1. With 101
 		// sprites, 47.6 selects index 48.
-		int  percentageToPrites = Mathf.RoundToInt(percentage);
+		int  percentageToSprites = Mathf.RoundToInt(percentage);
 		
-		if (percentageToPrites < 0)  percentageToPrites = 0;
-		if (percentageToPrites >= numOfSprires)  percentageToPrites = numOfSprires - 1;
+		if (percentageToSprites < 0)  percentageToSprites = 0;
+		if (percentageToSprites >= numOfSprites)  percentageToSprites = numOfSprites - 1;
 		
-		renderMyLife.sprite = myLifeSprites[percentageToPrites];
+		renderMyLife.sprite = myLifeSprites[percentageToSprites];
 		
 	}
 	
@@ -111,10 +111,10 @@ public class GunSight : MonoBehaviour
 			
 			TweenParms 	parms = new TweenParms ();
 			
-			Vector3  test  =  DroneGame.inst.mainCamera.WorldToScreenPoint (MyTarget.gameObject.transform.position);
+			Vector3  screenPoint  =  DroneGame.inst.mainCamera.WorldToScreenPoint (MyTarget.gameObject.transform.position);
 			// The target is reprojected just beyond the near clip plane at the same screen spot,
 			// so the sight sits in front of the world geometry.
-			Vector3 wpoint = DroneGame.inst.mainCamera.ScreenToWorldPoint (new Vector3 (test.x, test.y, DroneGame.inst.mainCamera.nearClipPlane + clippingReduction));
+			Vector3 wpoint = DroneGame.inst.mainCamera.ScreenToWorldPoint (new Vector3 (screenPoint.x, screenPoint.y, DroneGame.inst.mainCamera.nearClipPlane + clippingReduction));
 						
 			
 			// Lock progress is the lerp fraction applied every frame, so the sight closes in
@@ -178,8 +178,8 @@ public class GunSight : MonoBehaviour
 								
 				
 				 // A new turn starts only after the previous 0.5 s tween completes.
-				 if(isRotatiing == false){
-		                isRotatiing = true;
+				 if(isRotating == false){
+		                isRotating = true;
 		                if (TW_move != null) TW_move.Kill();
 		                if (TW_rotate != null) TW_rotate.Kill();
 	                	// HOTween animates this public field by name, so renaming it breaks the
@@ -233,23 +233,23 @@ public class GunSight : MonoBehaviour
 	
 	private void tweenRotateReady(){
 		
-		isRotatiing = false;
+		isRotating = false;
 	}
 	
 	#region controle metody
 	
 	public void setupOverheating(float valuePercentage){
 		
-		int maximalOverheatingSprinte = 50;
+		int maximalOverheatingSprite = 50;
 		
 		// Index is inverted: 1 gives 0, 0 gives 50, and 0.3 gives 35. This needs 51 overheating
 		// sprites.
-		int valueToSprites =  Mathf.RoundToInt((1f - valuePercentage) * maximalOverheatingSprinte);
+		int valueToSprites =  Mathf.RoundToInt((1f - valuePercentage) * maximalOverheatingSprite);
 		
 		if (valueToSprites < 0) {
 			valueToSprites = 0;
-		} else if (valueToSprites >= maximalOverheatingSprinte) {
-			valueToSprites = maximalOverheatingSprinte;
+		} else if (valueToSprites >= maximalOverheatingSprite) {
+			valueToSprites = maximalOverheatingSprite;
 		}
 		
 		renderOverheating.sprite = overheatingSprites[valueToSprites];
@@ -271,7 +271,7 @@ public class GunSight : MonoBehaviour
 		
 		setAimed (false);
 		
-		isRotatiing			 = false;
+		isRotating			 = false;
 		transform.localEulerAngles = initRotation;
 
 	
@@ -285,14 +285,14 @@ public class GunSight : MonoBehaviour
 		TW_move = HOTween.To(transform, 1f, parms);
 		
 		// tween dron rotation
-		TweenParms parmsWWW = new TweenParms ();
+		TweenParms parmsRotation = new TweenParms ();
 		Vector3 newRotation = new Vector3( 0,0,0);
-		parmsWWW.Ease (EaseType.EaseInSine);
+		parmsRotation.Ease (EaseType.EaseInSine);
 		
-		parmsWWW.Prop ("runningTweenRotationVector", newRotation);
-        parmsWWW.OnUpdate (tweenEnginesUpdate);
+		parmsRotation.Prop ("runningTweenRotationVector", newRotation);
+        parmsRotation.OnUpdate (tweenEnginesUpdate);
         // Kept apart from TW_move, so a new turn stops it.
-        TW_rotate = HOTween.To (this ,0.5f,  parmsWWW);
+        TW_rotate = HOTween.To (this ,0.5f,  parmsRotation);
 	}
 	
 	#endregion

@@ -26,7 +26,7 @@ public class EnemyTests
         Host.Run(0.6f);
         tank.Damage(20);
         tank.youHitMe(20, tank.transform.position);
-        Assert.Equal((13f, 5f, 1), (DroneObject.COINS, DroneObject.CREDITS, Enemy.enemyiesKilled));
+        Assert.Equal((13f, 5f, 1), (DroneObject.COINS, DroneObject.CREDITS, Enemy.enemiesKilled));
         Assert.True(tank.isDestroyed && HasCopy("EnemyHit"));
         Assert.Equal("enemy_tank_explosion", tank.GetComponent<AudioSource>().lastOneShot.name);
         Assert.True(tank.fireeffect.activeSelf && !Play.Obj("Antenna").activeSelf);
@@ -41,7 +41,7 @@ public class EnemyTests
 
         var civilian = Play.Get<Enemy>("civilian");
         civilian.youHitMe(100, civilian.transform.position);
-        Assert.Equal((14f, 1), (DroneObject.COINS, Enemy.enemyiesKilled));
+        Assert.Equal((14f, 1), (DroneObject.COINS, Enemy.enemiesKilled));
 
         var sailor = Play.Get<Enemy>("enemy_sailor0");
         sailor.Damage(100);
